@@ -1,0 +1,32 @@
+using System;
+
+namespace Bamboo
+{
+    /// <summary>
+    /// Passes a single value of any type with an event.
+    /// </summary>
+    public class TEventArgs<T> : EventArgs
+    {
+        public T Param { get; set; }
+
+        public TEventArgs(T param)
+        {
+            Param = param;
+        }
+    }
+
+    /// <summary>
+    /// Same, for two values.
+    /// </summary>
+    public class TEventArgs2<T1, T2> : EventArgs
+    {
+        public T1 Param1 { get; set; }
+        public T2 Param2 { get; set; }
+
+        public TEventArgs2(T1 param1, T2 param2)
+        {
+            Param1 = param1;
+            Param2 = param2;
+        }
+    }
+}
