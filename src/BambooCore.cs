@@ -99,9 +99,19 @@ namespace Bamboo
             return new LicenseInfo(l, o);
         }
 
-        public int BambooMsgBox(Window ownerWindow, string message, string details, int iconIndex)
+        public int BambooMsgBox(Window ownerWindow, string message, string details, int iconIndex = 0)
         {
             return BambooUIL.GFN9("BambooMD", "BambooMessageBox", GetHWnd(ownerWindow), message, details, iconIndex);
+        }
+
+        public int BambooMsgBox(Window ownerWindow, string message, string details, GUIControl.MsgBoxIcon icon)
+        {
+            return BambooMsgBox(ownerWindow, message, details, (int)icon);
+        }
+
+        public enumMsgBoxResult BambooMsgBox(Window ownerWindow, string message, string details, enumMsgBoxControl buttons)
+        {
+            return (enumMsgBoxResult)BambooMsgBox(ownerWindow, message, details, (int)buttons);
         }
 
         public string BrowseForPath(Window ownerWindow, string path)
