@@ -161,10 +161,9 @@ namespace Bamboo
                 if (App.Core.BambooMsgBox(ParentWindow,
                     labelLoc2.Text + " is in a removable drive.",
                     "Windows may assign a different Drive Letter to it next time.\r\nUse Volume ID instead of Drive Letter?",
-                     enumMsgBoxControl.MSGBOXCTRL_NO |
-                     enumMsgBoxControl.MSGBOXCTRL_CANCEL |
-                     enumMsgBoxControl.MSGBOXCTRL_RETRY
-                     ) == enumMsgBoxResult.MSGBOX_NO)
+                     enumMsgBoxControl.MSGBOXCTRL_YES |
+                     enumMsgBoxControl.MSGBOXCTRL_NO
+                     ) == enumMsgBoxResult.MSGBOX_YES)
                     textLoc2.Text = App.Core.BambooDataFactory.ConvertPath(textLoc2.Text);
             }
 

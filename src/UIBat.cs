@@ -559,8 +559,11 @@ namespace Bamboo
             RaisePropertyChanged("LastRunTimeText");
             RaisePropertyChanged("ExecStatusText");
             RaisePropertyChanged("ShowExecStatus");
-            RaisePropertyChanged("EntryProgress");
-            RaisePropertyChanged("ByteProgress");
+            RaisePropertyChanged("JobEntryProgress");
+            RaisePropertyChanged("JobByteProgress");
+            RaisePropertyChanged("JobProgress");
+            RaisePropertyChanged("CurrentJobDesc");
+            RaisePropertyChanged("CurrentJobStatus");
             RaisePropertyChanged("IsProgressIndeterminate");
             RaisePropertyChanged("Progress");
             RaisePropertyChanged("Waiting");
