@@ -357,8 +357,7 @@ namespace BambooData
             {
                 ExecId = exec.Id, OwnerId = exec.JobId, IsBatch = false, Name = exec.Name,
                 StartTime = exec.StartTime, EndTime = DateTime.Now, Status = exec.Status,
-                ErrorCode = exec.LastErrorCode, Error = exec.LastError,
-                EntryProcessed = exec.EntryProcessed, EntryTotal = exec.EntryTotal
+                ErrorCode = exec.LastErrorCode, Error = exec.LastError
             });
         }
 
@@ -561,7 +560,6 @@ namespace BambooData
                 ids = new List<string>(batch.JobIds);
             int code = 0;
             string error = null;
-            int done = 0;
             try
             {
                 bexec.Status = ExecutionStatus.EXECSTATUS_RUNNING;
@@ -606,8 +604,7 @@ namespace BambooData
                         code = run.Job.LastErrorCode;
                         error = run.Job.LastError;
                     }
-                    done = i + 1;
-                    bexec.ProgressPercentage = (short)(100 * done / ids.Count);
+                    bexec.ProgressPercentage = (short)(100 * (i + 1) / ids.Count);
                     EventDispatcher.Raise(DataFactoryEvtType.BATCH_EXEC_PROGRESSED, batch.Id, bexec.Id);
                 }
             }
@@ -639,8 +636,7 @@ namespace BambooData
                 {
                     ExecId = bexec.Id, OwnerId = batch.Id, IsBatch = true, Name = batch.Name,
                     StartTime = bexec.StartTime, EndTime = DateTime.Now, Status = bexec.Status,
-                    ErrorCode = bexec.LastErrorCode, Error = bexec.LastError,
-                    EntryProcessed = done, EntryTotal = ids.Count
+                    ErrorCode = bexec.LastErrorCode, Error = bexec.LastError
                 });
             }
             finally

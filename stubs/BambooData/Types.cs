@@ -150,8 +150,6 @@ namespace BambooData
         public ExecutionStatus Status { get; set; }
         public int ErrorCode { get; set; }
         public string Error { get; set; } = "";
-        public long EntryProcessed { get; set; }
-        public long EntryTotal { get; set; }
     }
 
     public class JobExecution
