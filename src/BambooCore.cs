@@ -463,9 +463,14 @@ namespace Bamboo
             }
             catch (Exception) 
             {
+                string errStr = BambooDataFactory.LastError;
+                if (errStr != null && errStr != "")
+                {
+                    BambooMsgBox(ownerWindow, "Cannot delete.", errStr, 0);
+                }
             }
             // Returns false when the user cancels, when the job is running, or when an exception
-            // occurs. Exceptions give no message here.
+            // occurs. An exception shows the engine's LastError, when it has one.
             return false;
         }
 
@@ -492,6 +497,11 @@ namespace Bamboo
             }
             catch (Exception)
             {
+                string errStr = BambooDataFactory.LastError;
+                if (errStr != null && errStr != "")
+                {
+                    BambooMsgBox(ownerWindow, "Cannot delete.", errStr, 0);
+                }
             }
             return false;
         }
@@ -582,8 +592,8 @@ namespace Bamboo
                 BambooData.Batch theBat = allBatches.get_ItemById(id);
                 BambooData.Batch newBat = BambooDataFactory.CreateBatchWithTemplate(id);
                 
-                // Named the same way as job copies. Every failure in CopyBat returns null with no
-                // message.
+                // Named the same way as job copies. Every failure in CopyBat returns null, with the
+                // engine's LastError shown when it has one.
                 newBat.Name = QueryForNewCopiedBatName(theBat.Name);
 
                 BambooDataFactory.SaveBatch(newBat);
@@ -594,6 +604,11 @@ namespace Bamboo
             }
             catch (Exception)
             {
+                string errStr = BambooDataFactory.LastError;
+                if (errStr != null && errStr != "")
+                {
+                    BambooMsgBox(ownerWindow, "Cannot copy.", errStr, 0);
+                }
             }
             return null;
         }

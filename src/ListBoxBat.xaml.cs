@@ -98,17 +98,25 @@ namespace Bamboo
         /// </summary>
         void evtHandler_OnNotify2(object sender, TEventArgs2<string, string> e)
         {
-            foreach (UIBat i in Bats)
+            // Load clears and refills the rows under this lock on the UI thread.
+            lock (_bats)
             {
-                i.Refresh();
+                foreach (UIBat i in Bats)
+                {
+                    i.Refresh();
+                }
             }
         }
 
         void evtHandler_OnNotify4(object sender, TEventArgs4<string, string, string, string> e)
         {
-            foreach (UIBat i in Bats)
+            // Load clears and refills the rows under this lock on the UI thread.
+            lock (_bats)
             {
-                i.Refresh();
+                foreach (UIBat i in Bats)
+                {
+                    i.Refresh();
+                }
             }
         }
 

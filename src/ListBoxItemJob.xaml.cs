@@ -81,9 +81,13 @@ namespace Bamboo
 		/// </summary>
 		private void evtHandler_OnNotify2(object sender, TEventArgs2<string, string> e)
 		{
-			foreach (UIJob item in Jobs)
+			// Load clears and refills the items under this lock on the UI thread.
+			lock (Jobs)
 			{
-				item.Refresh();
+				foreach (UIJob item in Jobs)
+				{
+					item.Refresh();
+				}
 			}
 		}
 

@@ -54,6 +54,10 @@ namespace Bamboo
 			this.Height = 28;
 
 			timer = new System.Threading.Timer(OnTimer, null, 0, 50);
+			// A running timer holds this icon, so it stops while the icon is out of the tree, and the
+			// finalizer can then run.
+			Loaded += (s, e) => timer.Change(0, 50);
+			Unloaded += (s, e) => timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
 		}
 
 		~WaitIcon()

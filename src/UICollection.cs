@@ -114,15 +114,28 @@ namespace Bamboo
             U u = new U();
             u.Item = item;
 
-            // This is set before the handler is attached, so it does not clear other items'
-            // selection.
-            if (select)
-                u.IsSelected = true;
-
             u.PropertyChanged += new PropertyChangedEventHandler(item_PropertyChanged);
             Add(u);
 
+            // This is set once the handler is attached, so it clears other items' selection.
+            if (select)
+                u.IsSelected = true;
+
             return u;
+        }
+
+        // Removed items are no longer heard, so a stale wrapper cannot clear the selection.
+        protected override void RemoveItem(int index)
+        {
+            base[index].PropertyChanged -= new PropertyChangedEventHandler(item_PropertyChanged);
+            base.RemoveItem(index);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (U item in this)
+                item.PropertyChanged -= new PropertyChangedEventHandler(item_PropertyChanged);
+            base.ClearItems();
         }
 
         void item_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -24,6 +24,11 @@ namespace Bamboo.Tests
 
             items.SelectedIndex = -1;
             Assert.Null(items.SelectedItem);
+
+            second.IsSelected = true;
+            UIFilter third = items.Add(new Filter(), true);
+            Assert.False(second.IsSelected);
+            Assert.Same(third, items.SelectedItem);
         }
 
         [Fact]
