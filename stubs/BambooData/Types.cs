@@ -232,12 +232,12 @@ namespace BambooData
         [XmlIgnore] internal DataFactory Factory { get; set; }
 
         private HistoryEntry Latest { get { return Factory == null ? null : Factory.LatestHistory(Id, true); } }
-        public string GetLatestHistoryExecId() { return Latest == null ? null : Latest.ExecId; }
-        public DateTime GetLatestHistoryStartTime() { return Latest == null ? DateTime.MinValue : Latest.StartTime; }
-        public DateTime GetLatestHistoryEndTime() { return Latest == null ? DateTime.MinValue : Latest.EndTime; }
-        public ExecutionStatus GetLatestHistoryStatus() { return Latest == null ? ExecutionStatus.EXECSTATUS_READY : Latest.Status; }
-        public int GetLatestHistoryErrorCode() { return Latest == null ? 0 : Latest.ErrorCode; }
-        public string GetLatestHistoryError() { return Latest == null ? "" : Latest.Error; }
+        public string GetLatestHistoryExecId() { return Latest?.ExecId; }
+        public DateTime GetLatestHistoryStartTime() { return Latest?.StartTime ?? DateTime.MinValue; }
+        public DateTime GetLatestHistoryEndTime() { return Latest?.EndTime ?? DateTime.MinValue; }
+        public ExecutionStatus GetLatestHistoryStatus() { return Latest?.Status ?? ExecutionStatus.EXECSTATUS_READY; }
+        public int GetLatestHistoryErrorCode() { return Latest?.ErrorCode ?? 0; }
+        public string GetLatestHistoryError() { HistoryEntry h = Latest; return h == null ? "" : h.Error; }
     }
 
     public class JobCollection
