@@ -190,9 +190,7 @@ namespace Bamboo
 
         public void NewBat(Window ownerWindow, string jobId)
         {
-            // Casting null fixes the first argument's type, which selects the Batch overload of
-            // the constructor.
-            WindowBat wdlg = new WindowBat((Batch)null, jobId);
+            WindowBat wdlg = new WindowBat(null, jobId);
             wdlg.Owner = ownerWindow;
             wdlg.ShowDialog();
             if (wdlg.RunBat)

@@ -38,7 +38,7 @@ namespace Bamboo
             textCmd.Text = Bat.Options.Cmd;
              // The combo holds the four power-off options added in the constructor. SetValues
              // unboxes SelectedValue, so one of them must be selected before saving.
-             comboExecFinish.SelectedValue=( PowerOffOption)Bat.Options.PowerOffUponFinish;
+             comboExecFinish.SelectedValue=Bat.Options.PowerOffUponFinish;
 
             RefreshButtons();
         }

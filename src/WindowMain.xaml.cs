@@ -88,7 +88,7 @@ namespace Bamboo
                 // jobs at all.
                 App.Core.BambooMsgBox(this, "No Folder Pair defined.",
                     "To start syncing or backuping files and folders, define a Folder Pair.", 
-                    (int)(MessageBoxImage.Error));
+                    GUIControl.MsgBoxIcon.Error);
 
                 // Then new job
                 App.Core.NewJob(this);
