@@ -73,8 +73,6 @@ namespace Bamboo
         {
             get
             {
-                DateTime startTime = Item.GetLatestHistoryStartTime();
-                DateTime endTime = Item.GetLatestHistoryEndTime();
                 BambooData.ExecutionStatus status = Item.GetLatestHistoryStatus();
                 int errorCode = Item.GetLatestHistoryErrorCode();
                 string errorText = Item.GetLatestHistoryError();
