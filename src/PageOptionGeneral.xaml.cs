@@ -54,14 +54,14 @@ namespace Bamboo
                 App.Core.BambooMsgBox(ParentWindow, "Fail to save Options", "Number of execution history must be an integer greater than zero.", GUIControl.MsgBoxIcon.Error);
                 return false;
             }
-            // nPriority is reused here for the history count, which must be 1 or more, with no
-            // upper limit below Int32.MaxValue.
-            if (!Int32.TryParse(textHistory.Text.Trim(), out nPriority))
+            // The history count must be 1 or more, with no upper limit below Int32.MaxValue.
+            int nHistory;
+            if (!Int32.TryParse(textHistory.Text.Trim(), out nHistory))
             {
                 App.Core.BambooMsgBox(ParentWindow, "Fail to save Options", "Number of execution history must be an integer greater than zero.", GUIControl.MsgBoxIcon.Error);
                 return false;
             }
-            if (nPriority < 1)
+            if (nHistory < 1)
             {
                 App.Core.BambooMsgBox(ParentWindow, "Fail to save Options", "Number of execution history must be an integer greater than zero.", GUIControl.MsgBoxIcon.Error);
                 return false;

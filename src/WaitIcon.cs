@@ -14,7 +14,7 @@ namespace Bamboo
 	public class WaitIcon : Image
 	{
 		private static BitmapImage[] waitImgs = new BitmapImage[12];
-		private static BitmapImage waitPausedImgs;
+		private static BitmapImage waitPausedImg;
 		public static readonly DependencyProperty IsPausedProperty = DependencyProperty.Register("IsPaused", typeof(bool), typeof(WaitIcon));
 
 		[System.ComponentModel.Bindable(true)]
@@ -28,7 +28,7 @@ namespace Bamboo
 		{
 			DefaultStyleKeyProperty.OverrideMetadata(typeof(WaitIcon), new FrameworkPropertyMetadata(typeof(WaitIcon)));
 
-			for (int i = 0; i < 12; i++)
+			for (int i = 0; i < waitImgs.Length; i++)
 			{
 				waitImgs[i] = new BitmapImage();
 				waitImgs[i].BeginInit();
@@ -38,11 +38,11 @@ namespace Bamboo
 				waitImgs[i].Freeze();
 			}
 
-			waitPausedImgs = new BitmapImage();
-			waitPausedImgs.BeginInit();
-			waitPausedImgs.UriSource = new Uri("pack://application:,,,/Bamboo;component/icon/waitpaused.png");
-			waitPausedImgs.EndInit();
-			waitPausedImgs.Freeze();
+			waitPausedImg = new BitmapImage();
+			waitPausedImg.BeginInit();
+			waitPausedImg.UriSource = new Uri("pack://application:,,,/Bamboo;component/icon/waitpaused.png");
+			waitPausedImg.EndInit();
+			waitPausedImg.Freeze();
 		}
 
 		System.Threading.Timer timer;
@@ -78,8 +78,8 @@ namespace Bamboo
 				if (this.IsPaused)
 				{
 					// The comparison avoids assigning Source again on every tick while paused.
-					if (this.Source != waitPausedImgs)
-						this.Source = waitPausedImgs;
+					if (this.Source != waitPausedImg)
+						this.Source = waitPausedImg;
 				}
 				else
 				{
@@ -87,7 +87,7 @@ namespace Bamboo
 					// the animation resumes where it stopped.
 					this.Source = waitImgs[index++];
 
-					if (index > 11)
+					if (index >= waitImgs.Length)
 						index = 0;
 				}
 			}
